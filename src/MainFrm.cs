@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using WorldGIS.Layout;
 using System.Data.OleDb;
 using GeoScene.Data;
 using GeoScene.Globe;
@@ -20,6 +19,30 @@ namespace WorldGIS
 
         public static string filename = Application.StartupPath + "\\FormText.xml";
         #endregion
+
+        public MainFrm(string[] files)
+        {
+            InitializeComponent();
+            foreach (string file in files)
+            {
+                GSOLayer layer = globeControl1.Globe.Layers.Add(file);
+                TreeNode node = this.layerTree.Nodes.Add(System.IO.Path.GetFileName(file));
+                node.Tag = layer;
+                foreach (GSOFeature f in layer.Features)
+                {
+                    node.Nodes.Add(f.Name).Tag = f;
+                }
+            }
+        }
+
+        private void ActionToolMenuChecked()
+        {
+            GSOGlobe globe = globeControl1.Globe;
+            this.RulerDistanceItem.Checked = globe.Action == EnumAction3D.DistanceRuler && globe.DistanceRuler.MeasureMode == EnumDistanceMeasureMode.Ruler;
+            this.ChooseFeatureItem.Checked = globe.Action == EnumAction3D.ChooseFeature;
+            this.MoveFeatureItem.Checked = globe.Action == EnumAction3D.MoveFeature;
+        }
+
         #region 两点量测
         private void RulerDistanceItem_Click(object sender, EventArgs e)
         {
@@ -157,6 +180,32 @@ namespace WorldGIS
                     }
 
                 }
+            }
+        }
+
+        private void FindItem_Click(object sender, EventArgs e)
+        {
+            this.treeFind.Nodes.Clear();
+            TreeNode root = this.treeFind.Nodes.Add("查找结果");
+            foreach (GSOLayer layer in globeControl1.Globe.Layers)
+            {
+                foreach (GSOFeature f in layer.Features)
+                {
+                    if (f.Name.Contains(this.FindTextBox.Text))
+                    {
+                        root.Nodes.Add(f.Name).Tag = f;
+                    }
+                }
+            }
+            root.Expand();
+        }
+
+        private void layerTree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            if (e.Button == System.Windows.Forms.MouseButtons.Right && e.Node.Tag is GSOLayer)
+            {
+                this.layerNodeContexMenu.Tag = e.Node;
+                this.layerNodeContexMenu.Show(this.layerTree, e.X, e.Y);
             }
         }
 
